@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ButtonGift : MonoBehaviour
+{
+    public TweenAlpha twnAlpha_btn;
+}
