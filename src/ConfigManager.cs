@@ -205,7 +205,11 @@ public class ConfigManager : MonoBehaviour
 
     public static void SaveData(string name, JsonData data)
     {
-        PlayerPrefs.SetString(name, data.ToJson());
+        // Written afresh through a JsonWriter: JsonData.ToJson() gives its cached text, which is
+        // stale after a nested value changes.
+        JsonWriter writer = new JsonWriter();
+        data.ToJson(writer);
+        PlayerPrefs.SetString(name, writer.ToString());
         PlayerPrefs.Save();
     }
 
