@@ -50,13 +50,15 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void ADoubleTapOnSelfMakesASonicBlastThatHitsOnlyInRange()
+    public void ADoubleTapOnSelfAwayFromTheEdgesMakesASonicBlastThatHitsOnlyInRange()
     {
         StartStoryFight();
         Run("press 280 144", "release", "press 280 144", "release");
         Assert.Equal((60f, 140f), (Player.mana, Enemy.health));
-        Run("press 892 144", "release", "wait 1", "press 892 144", "release", "press 892 144", "release");
-        Assert.Equal((40f, 120f), (Player.mana, Enemy.health));
+        Run("press 892 144", "release", "wait 1", "press 892 144", "release", "press 892 144", "release", "press 1000 144", "release", "wait 0.5");
+        Assert.Equal((40f, 120f, 3.5f), (Player.mana, Enemy.health, Player.transform.position.x));
+        Run("press 40 144", "release", "wait 1.5", "press 40 144", "release", "press 40 144", "release");
+        Assert.Equal(40f, Player.mana);
     }
 
     [Fact]
