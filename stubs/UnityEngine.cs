@@ -28,7 +28,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && this.destroyed;
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => this.name;
 
         /// <summary>
         /// Prefabs come from Resources.Load; each copy is built afresh by the host's factory.
@@ -112,7 +111,6 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)this.AddComponent(typeof(T));
         public T GetComponent<T>() => this.components.OfType<T>().FirstOrDefault();
-        public T[] GetComponents<T>() => this.components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => this.GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -164,8 +162,9 @@ namespace UnityEngine
             }
             if (this.activeInHierarchy)
             {
-                Host.ChangeActive(this, false, false);
+                Host.ChangeActive(this, false);
             }
+            this.activeSelf = false;
             foreach (Component c in this.components)
             {
                 Host.Remove(c);
@@ -417,7 +416,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void ChangeActive(GameObject go, bool active, bool recurse = true)
+        internal static void ChangeActive(GameObject go, bool active)
         {
             if (building > 0)
             {
@@ -438,7 +437,7 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (Transform child in recurse ? go.transform.children.ToArray() : new Transform[0])
+            foreach (Transform child in go.transform.children.ToArray())
             {
                 if (child.gameObject.activeSelf)
                 {

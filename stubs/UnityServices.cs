@@ -321,11 +321,6 @@ namespace UnityEngine
         public AudioMixerGroup outputAudioMixerGroup;
         float delay;
 
-        public void Play()
-        {
-            this.PlayDelayed(0);
-        }
-
         public void PlayDelayed(float delay)
         {
             this.delay = delay;

@@ -79,7 +79,6 @@ namespace UnityEngine.UI
     public class Toggle : Behaviour
     {
         public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
-        public bool interactable = true;
         bool value;
 
         public bool isOn
@@ -141,7 +140,7 @@ namespace UnityEngine.EventSystems
             {
                 button.onClick.Invoke();
             }
-            else if (toggle != null && toggle.interactable && toggle.enabled)
+            else if (toggle != null && toggle.enabled)
             {
                 toggle.isOn = !toggle.isOn;
             }
