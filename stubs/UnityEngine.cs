@@ -197,7 +197,7 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Quaternion rotation = Quaternion.identity;
 
-        public Transform parent { get => this.parentT; set => this.SetParent(value); }
+        public Transform parent => this.parentT;
         public int childCount => this.children.Count;
         public Transform GetChild(int index) => this.children[index];
         public Vector3 lossyScale => this.parentT == null ? this.localScale : Vector3.Scale(this.parentT.lossyScale, this.localScale);
