@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -64,13 +65,14 @@ public class BaseCharEvent : MonoBehaviour
     }
 
     /// <summary>
-    /// Expects at least three comma-separated numbers; the third moves x with its sign flipped, the
-    /// second moves y, and the first is ignored. "0,2,1" shifts the parent by (-1, 2).
+    /// Expects at least three comma-separated numbers, with a dot as the decimal point in any locale;
+    /// the third moves x with its sign flipped, the second moves y, and the first is ignored.
+    /// "0,2,1" shifts the parent by (-1, 2).
     /// </summary>
     public void SetPos(string pos)
     {
         string[] parts = pos.Split(',');
-        this.transform.parent.localPosition = this.parentOriPos + new Vector3(-float.Parse(parts[2]), float.Parse(parts[1]));
+        this.transform.parent.localPosition = this.parentOriPos + new Vector3(-float.Parse(parts[2], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture));
     }
 
     // Use this for initialization

@@ -27,12 +27,12 @@ public class BombMediumCharge : MediumCharge
         if (this.owner.skillMediumProjectile != null)
         {
             this.owner.skillMediumProjectile.gameObject.SetActive(true);
-        }
-        // Runs even if no projectile was created, and needs a SkillBomb component on it.
-        ParticleSystem core = this.owner.skillMediumProjectile.GetComponent<SkillBomb>().core;
-        if (core != null)
-        {
-            core.Play(true);
+            // Needs a SkillBomb component on the projectile.
+            ParticleSystem core = this.owner.skillMediumProjectile.GetComponent<SkillBomb>().core;
+            if (core != null)
+            {
+                core.Play(true);
+            }
         }
 
         if (this.useBase)

@@ -26,7 +26,7 @@ public class Heatwave : MonoBehaviour
         {
             // Fades 60 units per second, so the default 40 is gone in about two thirds of a
             // second.
-            this.currentDistortion -= Time.deltaTime * 60;
+            this.currentDistortion = Mathf.Max(0, this.currentDistortion - Time.deltaTime * 60);
             this.gameObject.GetComponent<Renderer>().material.SetFloat("_BumpAmt", this.currentDistortion);
         }
     }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -36,6 +37,17 @@ public class FightTests : GameTest
         Assert.Equal(128, Enemy.health);
         Run("wait 0.5");
         Assert.Equal(("Idle", Vector3.zero.ToString()), (Player.currentClipName, Player.animator.transform.parent.localPosition.ToString()));
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Run("press 1000 144", "release", "wait 0.2");
+            Assert.Equal(new Vector3(-0.3f, 0.2f, 0).ToString(), Player.animator.transform.parent.localPosition.ToString());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
@@ -89,6 +101,10 @@ public class FightTests : GameTest
         Assert.NotEqual(new Vector3(0, 0, -10).ToString(), Camera.main.transform.position.ToString());
         Run("wait 0.5");
         Assert.Equal(new Vector3(0, 0, -10).ToString(), Camera.main.transform.position.ToString());
+        Resources.prefabs["Prefabs/Skills/bomb"] = () => new GameObject("NoProjectile");
+        Run("press 1000 144", "wait 1");
+        Assert.True(Player.mediumCharge.glow.activeSelf);
+        Run("release");
     }
 
     [Fact]
