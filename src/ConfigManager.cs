@@ -29,7 +29,7 @@ public class ConfigManager : MonoBehaviour
     /// <summary>
     /// Integer Screen.height divided by a float, so a 1080-pixel screen gives 1.5.
     /// </summary>
-    public static float sreenRate
+    public static float screenRate
     {
         get
         {
@@ -178,14 +178,14 @@ public class ConfigManager : MonoBehaviour
 
     public static JsonData ValidateData(JsonData data, string name)
     {
-        return ValidateDataRecusive(data, LoadConfig(name));
+        return ValidateDataRecursive(data, LoadConfig(name));
     }
 
     /// <summary>
     /// Only fills in keys missing from the save using the reference file; existing values stay, and
     /// nested objects are checked recursively. Keys found only in the save are kept.
     /// </summary>
-    public static JsonData ValidateDataRecusive(JsonData targetData, JsonData refData)
+    public static JsonData ValidateDataRecursive(JsonData targetData, JsonData refData)
     {
         for (int i = 0; i < refData.Count; i++)
         {
@@ -196,7 +196,7 @@ public class ConfigManager : MonoBehaviour
             }
             else if (targetData[key].IsObject)
             {
-                targetData[key] = ValidateDataRecusive(targetData[key], refData[key]);
+                targetData[key] = ValidateDataRecursive(targetData[key], refData[key]);
             }
         }
 
