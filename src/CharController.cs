@@ -88,7 +88,6 @@ public class CharController : MonoBehaviour
         // Taps within the edge band of either screen side are ignored here.
         if (this.isMouseNearEdge()) return;
 
-        Vector2 clickWorldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         if (gesture.pickedObject == targetBC.clickBox.gameObject)
         {
             targetBC.UseSkillSonicBlast();
@@ -130,7 +129,7 @@ public class CharController : MonoBehaviour
         
         if (isBlocked || !GameManager.isGameStarted) return;
 
-        string curState = (string)targetBC.currentClipName;
+        string curState = targetBC.currentClipName;
         bool inIdle = ExtensionMethods.In(curState, BaseCharacter.idleClipNames);
         bool inAttack = ExtensionMethods.In(curState, BaseCharacter.lightHitClipNames);
         bool isDashStart = ExtensionMethods.In(curState, BaseCharacter.dashClipNames);
@@ -215,7 +214,7 @@ public class CharController : MonoBehaviour
     /// </summary>
     void DashToClick(bool isAttack = false)
     {
-        string curState = (string)targetBC.currentClipName;
+        string curState = targetBC.currentClipName;
 
         if (curState == "Attack") return;
 

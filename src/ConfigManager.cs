@@ -172,8 +172,7 @@ public class ConfigManager : MonoBehaviour
             SaveData(name, data);
             return data;
         }
-        JsonData jsonData = ValidateData(JsonMapper.ToObject(loadStr), name);
-        return jsonData;
+        return ValidateData(JsonMapper.ToObject(loadStr), name);
     }
 
     public static JsonData ValidateData(JsonData data, string name)

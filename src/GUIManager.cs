@@ -108,7 +108,7 @@ public class GUIManager : BaseGameObject
     public float camRatio
     {
         get {
-            return (float)mainCamera.pixelWidth / (float)mainCamera.pixelHeight;
+            return (float)mainCamera.pixelWidth / mainCamera.pixelHeight;
         }
     }
 
@@ -229,13 +229,12 @@ public class GUIManager : BaseGameObject
     /// </summary>
     public void ZoomTo(RectTransform targetRect, float time = 0.2f){
         float ratioRect = targetRect.sizeDelta.x / targetRect.sizeDelta.y;
-        float newSize = 0;
         float sizeWRTheight = targetRect.sizeDelta.y;
         if (ratioRect > camRatio){
             sizeWRTheight = targetRect.sizeDelta.x / camRatio;
         }
         // Example: a 1920x1080 rect on a 16:9 screen gives 1080 times ortSizeOnHeight.
-        newSize = ortSizeOnHeight * sizeWRTheight;
+        float newSize = ortSizeOnHeight * sizeWRTheight;
         twnOrtSize.from = mainCamera.orthographicSize;
         twnOrtSize.to = newSize;
         twnOrtSize.duration = time;
@@ -350,8 +349,7 @@ public class GUIManager : BaseGameObject
     /// </summary>
     public void InitNewStory(string heroId){
         isNewStory = false;
-        List<string> arr = null;
-        arr = new List<string> ();
+        List<string> arr = new List<string> ();
         for (int i = 0; i < ConfigManager.CONFIG_Game ["storyHeroes"].Count; i++) {
             string heroName = ConfigManager.baseHeroIds [ConfigManager.CONFIG_Game ["storyHeroes"][i].ToInt()];
             arr.Add (heroName);
@@ -369,7 +367,6 @@ public class GUIManager : BaseGameObject
             string mapName = "Map" + (Mathf.CeilToInt((i + 1) / 3f));
             maps.Add (mapName);
         }
-        ConfigManager.currentMapIds = new string[maps.Count];
         ConfigManager.currentMapIds = maps.ToArray();
         ConfigManager.DATA_GAMESAVE["story"]["maps"] = JsonMapper.ToObject("[]");
         for (int i = 0; i < ConfigManager.currentMapIds.Length; i++) {
@@ -464,10 +461,10 @@ public class GUIManager : BaseGameObject
     public void BackToMainScreen()
     {
         ZoomTo(mainRectT, 0.2f);
-        instance.ShowButtonBack(false);
-        instance.ShowChars(true);
-        instance.imgBtnStartText.sprite = instance.spriteBtnStart;
-        instance.ExpandAll();
+        ShowButtonBack(false);
+        ShowChars(true);
+        imgBtnStartText.sprite = spriteBtnStart;
+        ExpandAll();
         txtGold = txtGolds[0];
         EnableStartButton();
         ShowBtnRep(false);
