@@ -349,13 +349,13 @@ public class GUIManager : BaseGameObject
     /// </summary>
     public void InitNewStory(string heroId){
         isNewStory = false;
-        List<string> arr = new List<string> ();
+        List<string> storyHeroIds = new List<string> ();
         for (int i = 0; i < ConfigManager.CONFIG_Game ["storyHeroes"].Count; i++) {
             string heroName = ConfigManager.baseHeroIds [ConfigManager.CONFIG_Game ["storyHeroes"][i].ToInt()];
-            arr.Add (heroName);
+            storyHeroIds.Add (heroName);
         }
 
-        ConfigManager.currentHeroIds = arr.ToArray();
+        ConfigManager.currentHeroIds = storyHeroIds.ToArray();
         ConfigManager.DATA_GAMESAVE["story"]["bosses"] = JsonMapper.ToObject("[]");
         for (int i = 0; i < ConfigManager.currentHeroIds.Length; i++) {
             ConfigManager.DATA_GAMESAVE["story"]["bosses"].Add(ConfigManager.currentHeroIds[i]);
@@ -363,7 +363,7 @@ public class GUIManager : BaseGameObject
         List<string> maps = new List<string> ();
         // Maps are filled in reverse, so each group of three heroes shares one map; with 6 heroes
         // this gives Map2, Map2, Map2, Map1, Map1, Map1.
-        for (int i=arr.Count-1;i>=0;i--){
+        for (int i=storyHeroIds.Count-1;i>=0;i--){
             string mapName = "Map" + (Mathf.CeilToInt((i + 1) / 3f));
             maps.Add (mapName);
         }
@@ -394,8 +394,8 @@ public class GUIManager : BaseGameObject
         if (!isBtnGoldShown)
             ShowBtnGold(true);
         
-        foreach(ParticleSystem yo in startGameDisableParticles){
-            yo.Play(true);
+        foreach(ParticleSystem particle in startGameDisableParticles){
+            particle.Play(true);
         }
     }
     public void CollapseAll(){
@@ -410,9 +410,9 @@ public class GUIManager : BaseGameObject
         if (isBtnGoldShown)
             ShowBtnGold(false);
         
-        foreach(ParticleSystem yo in startGameDisableParticles){
-            yo.Stop(true);
-            yo.Clear(true);
+        foreach(ParticleSystem particle in startGameDisableParticles){
+            particle.Stop(true);
+            particle.Clear(true);
         }
     }
     public void OnCollapsedAll(){
@@ -454,8 +454,8 @@ public class GUIManager : BaseGameObject
         OnCloseGateComplete();
     }
     public void OnCloseGateComplete(){
-        foreach(ParticleSystem yo in particles_closeGateSmoke){
-            yo.Play(true);
+        foreach(ParticleSystem particle in particles_closeGateSmoke){
+            particle.Play(true);
         }
     }
     public void BackToMainScreen()
@@ -514,8 +514,8 @@ public class GUIManager : BaseGameObject
     }
     public void OnFinishedOpenGate(){
         if (formStack.Count == 0){
-            foreach(ParticleSystem yo in startGameDisableParticles){
-                yo.Play(true);
+            foreach(ParticleSystem particle in startGameDisableParticles){
+                particle.Play(true);
             }
             btnGift.twnAlpha_btn.PlayForward();
         }
